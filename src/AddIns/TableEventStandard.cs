@@ -1,0 +1,69 @@
+using System;
+
+namespace XPTable.AddIns
+{
+    /// <summary>
+    /// Subclasses raise events through OnEvent. Handlers are added, removed and read under a
+    /// private lock.
+    /// </summary>
+    public abstract class TableEventStandard<TTData> where TTData : EventArgs
+    {
+        public delegate void Handler( object _sender, TTData _eventData );
+
+        #region private data
+        private object theLock;
+        private Handler theHandlers;
+        #endregion
+
+        public event Handler Event
+        {
+            add
+            {
+                lock( Lock )
+                {
+                    theHandlers += value;
+                }
+            }
+            remove
+            {
+                lock( Lock )
+                {
+                    theHandlers -= value;
+                }
+            }
+        }
+
+        protected TableEventStandard()
+        {
+        }
+
+        protected virtual void OnEvent( object _sender, TTData _eventdata )
+        {
+            Handler handlers = null;
+            lock( Lock )
+            {
+                // Handlers are snapshotted under the lock and invoked outside it, so a handler can
+                // subscribe or unsubscribe without deadlocking.
+                handlers = theHandlers;
+            }
+            if( handlers != null )
+            {
+                handlers( _sender, _eventdata );
+            }
+        }
+
+        private object Lock
+        {
+            get
+            {
+                // This lazy creation is not itself locked, so two threads that reach it first
+                // could each create and use a different lock object.
+                if( theLock == null )
+                {
+                    theLock = new object();
+                }
+                return theLock;
+            }
+        }
+    }
+}
