@@ -1,0 +1,4 @@
+namespace XPTable.Events
+{
+    public delegate void ColumnEventHandler( object sender, ColumnEventArgs e );
+}

@@ -1,0 +1,7 @@
+namespace XPTable.Events
+{
+    public enum ColumnEventType
+    {
+        ColumnModelChanged
+    }
+}

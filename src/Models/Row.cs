@@ -1,0 +1,12 @@
+namespace XPTable.Models
+{
+    public class Row
+    {
+        private CellCollection theCells = new CellCollection();
+
+        public CellCollection Cells
+        {
+            get { return theCells; }
+        }
+    }
+}

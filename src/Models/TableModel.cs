@@ -1,0 +1,12 @@
+namespace XPTable.Models
+{
+    public class TableModel
+    {
+        private RowCollection theRows = new RowCollection();
+
+        public RowCollection Rows
+        {
+            get { return theRows; }
+        }
+    }
+}
