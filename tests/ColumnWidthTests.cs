@@ -75,6 +75,13 @@ namespace XPTable.Tests
             Assert.Equal( 200, stretch.ColumnWidth.Width );
             stretch.ColumnWidth.MaximumWidth = 400;
             Assert.Equal( 450 - 75 - 67, stretch.ColumnWidth.Width );
+            Column second = NewColumn( Modes.Stretch );
+            second.ColumnWidth.MaximumWidth = 400;
+            table.ColumnModel.Columns.Add( second );
+            Assert.Equal( ( 450 - 75 - 67 ) / 2, stretch.ColumnWidth.Width );
+            Assert.Equal( ( 450 - 75 - 67 ) / 2, second.ColumnWidth.Width );
+            normal.ColumnWidth.NormalWidth = 440;
+            Assert.Equal( 20, stretch.ColumnWidth.Width );
 
             Column autoSize = NewColumn( Modes.AutoSize );
             table = NewTable( autoSize );

@@ -798,12 +798,13 @@ namespace XPTable.Models
 		}
 
 		/// <summary>
-		/// Stretch takes whatever the other columns leave. It reads each other column's Width, so
-		/// two Stretch columns in the same model would call into each other without end.
+		/// Stretch takes whatever the other columns leave. It reads the Width of each other column
+		/// that is not in Stretch mode; the Stretch columns of a model share what is left equally.
 		/// </summary>
 		private int getStretchWidth()
 		{
 			int availWidth = 0;
+			int stretchColumns = 1;
 			if( this.Column.ColumnModel != null && this.Column.ColumnModel.Table != null )
 			{
 				availWidth = this.Column.ColumnModel.Table.Width;
@@ -811,14 +812,21 @@ namespace XPTable.Models
 				{
 					if( !column.Equals( this.Column ) )
 					{
-						availWidth -= column.ColumnWidth.Width;
+						if( column.ColumnWidth.Mode == Modes.Stretch )
+						{
+							stretchColumns++;
+						}
+						else
+						{
+							availWidth -= column.ColumnWidth.Width;
+						}
 					}
 				}
 			}
 
-			// The result is capped at the larger of MaximumWidth and AllowableMinimum but has no
-			// lower bound. It can go negative when the other columns already fill the table.
-			return Math.Min( availWidth, Math.Max( MaximumWidth, AllowableMinimum ) );
+			// The result is capped at the larger of MaximumWidth and AllowableMinimum and is never
+			// less than MinimumWidth, even when the other columns already fill the table.
+			return Math.Max( MinimumWidth, Math.Min( availWidth / stretchColumns, Math.Max( MaximumWidth, AllowableMinimum ) ) );
 		}
 
 		/// <summary>
