@@ -179,6 +179,7 @@ namespace XPTable.Tests
             Assert.Equal( 5, new ColumnAttribute( Modes.All ).AllowableModes.Length );
             Assert.Equal( "allowableModes", Assert.Throws<ArgumentException>( delegate { new ColumnAttribute( 0 ); } ).ParamName );
             Assert.Equal( "Text", new ColumnAttribute( Modes.Normal ).ValueProperty );
+            Assert.Contains( "Allowable Mddes :" + Environment.NewLine, new PlainColumn().ColumnWidth.ToString( true ) );
         }
 
         private class Context : ITypeDescriptorContext

@@ -95,7 +95,8 @@ namespace XPTable.Models
             returnValue += "Resize Padding : " + this.ResizePadding.ToString() + Environment.NewLine;
             returnValue += "Value Property : " + this.ValueProperty + Environment.NewLine;
             returnValue += "Allowable Mddes : ";
-            foreach( ColumnWidth.Modes mode in this.AllowableModes )
+            // Default leaves AllowableModes null, which lists no mode.
+            foreach( ColumnWidth.Modes mode in this.AllowableModes ?? new ColumnWidth.Modes[0] )
             {
                 returnValue += " " + mode.ToString() + ",";
             }
