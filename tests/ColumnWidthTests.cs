@@ -217,6 +217,7 @@ namespace XPTable.Tests
             Column percent = NewColumn( Modes.Percent );
             Table table = NewTable( NewColumn( Modes.Normal ) );
             AddRow( table, "one", "a somewhat wider text" );
+            AddRow( table, "one" );
             table.ColumnModel.Columns.Add( autoSize );
             table.ColumnModel.Columns.Add( percent );
             Assert.Equal( 75 + autoSize.ColumnWidth.Width + 45, table.ColumnModel.Columns.TotalColumnWidth );

@@ -11,7 +11,8 @@ namespace XPTable.Models
 
         public Cell this[int _index]
         {
-            get { return ( Cell )List[_index]; }
+            // A row may hold fewer cells than there are columns: a missing cell is null.
+            get { return _index < Count ? ( Cell )List[_index] : null; }
         }
     }
 }

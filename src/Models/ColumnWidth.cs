@@ -852,8 +852,8 @@ namespace XPTable.Models
 				{
 					foreach( Row row in this.Column.ColumnModel.Table.TableModel.Rows )
 					{
-						// The cell is looked up by the column's position, so each row is assumed
-						// to have at least that many cells.
+						// The cell is looked up by the column's position; a row with fewer cells
+						// gives null and is skipped.
 						Cell cell = row.Cells[columnIndex];
 						if( cell != null )
 						{
