@@ -56,11 +56,11 @@ namespace XPTable.AddIns
         {
             get
             {
-                // This lazy creation is not itself locked, so two threads that reach it first
-                // could each create and use a different lock object.
+                // The lock is created lazily; CompareExchange keeps the first one stored, so
+                // threads that reach it together all use the same lock object.
                 if( theLock == null )
                 {
-                    theLock = new object();
+                    System.Threading.Interlocked.CompareExchange( ref theLock, new object(), null );
                 }
                 return theLock;
             }

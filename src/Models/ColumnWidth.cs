@@ -392,7 +392,7 @@ namespace XPTable.Models
 			{
 				if( theChangeEvent == null )
 				{
-					theChangeEvent = new PropertyChange();
+					System.Threading.Interlocked.CompareExchange( ref theChangeEvent, new PropertyChange(), null );
 				}
 				return theChangeEvent;
 			}
