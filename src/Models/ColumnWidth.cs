@@ -101,10 +101,9 @@ namespace XPTable.Models
 
 		#region private nonstatic data
         /// <summary>
-        /// This is returned as a pixel width by getPercentWidth when the column has no model or
-        /// table, not as a percent value.
+        /// The pixel width getPercentWidth returns when the column has no model or table.
         /// </summary>
-        private const int DefaultPercent = 10;
+        private const int DefaultPercentWidth = 10;
 		private ColumnAttribute theConstraints;
 		private bool theSingleLineHeaders = true;
         private PropertyChange theChangeEvent;
@@ -793,7 +792,7 @@ namespace XPTable.Models
 			}
 			else
 			{
-				return DefaultPercent;
+				return DefaultPercentWidth;
 			}
 		}
 
