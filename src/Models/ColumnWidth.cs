@@ -785,7 +785,7 @@ namespace XPTable.Models
 			{
 				decimal percentWidth =
 					decimal.Divide(
-						( ( decimal )this.Column.ColumnModel.Table.Width * this.Percent ),
+						( this.Column.ColumnModel.Table.Width * this.Percent ),
 						100 );
 
 				return ( int )Math.Truncate( percentWidth );
