@@ -455,7 +455,7 @@ namespace XPTable.Models
             /// Check each mode is allowed                                                                          ///
             /// if this is not allowed by the column emit an error message and reset to Normal                      ///
             ///  </summary>                                                                                         ///
-            string propertyName = TableHelpers.MethodIdentity() + "[" + Column.Name + "]" + Environment.NewLine + Environment.NewLine;
+            string messagePrefix = TableHelpers.MethodIdentity() + "[" + Column.Name + "]" + Environment.NewLine + Environment.NewLine;
             try
             {
                 if( !Array.Exists( Constraints.AllowableModes,
@@ -471,7 +471,7 @@ namespace XPTable.Models
                     Mode = Modes.Normal;
                     if( Properties.Settings.Default.ShowDesignerErrors )
                     {
-                        throw new Exception( propertyName
+                        throw new Exception( messagePrefix
                         + "Mode <" + currentMode.ToString() + "> is not allowed for <" + Column.GetType().Name + "> columns, reset to Normal" );
                     }
                 }
@@ -491,7 +491,7 @@ namespace XPTable.Models
                                 NormalWidth = AllowableMinimum;
                                 if( Properties.Settings.Default.ShowDesignerErrors )
                                 {
-                                    throw new Exception( propertyName
+                                    throw new Exception( messagePrefix
                                         + "Normal width columns must have a Normal Width greater than Allowable Minimum" );
                                 }
                             }
@@ -510,7 +510,7 @@ namespace XPTable.Models
                                 MinimumWidth = AllowableMinimum;
                                 if( Properties.Settings.Default.ShowDesignerErrors )
                                 {
-                                    throw new InvalidOperationException( propertyName
+                                    throw new InvalidOperationException( messagePrefix
                                         + "Autosize & Stretch width columns must have a Minimum Width <" + nMinimumWidth
                                         + "> greater than Allowable Minimum <" + AllowableMinimum + ">" );
                                 }
@@ -523,7 +523,7 @@ namespace XPTable.Models
                                 MinimumWidth = MaximumWidth;
                                 if( Properties.Settings.Default.ShowDesignerErrors )
                                 {
-                                    throw new Exception( propertyName
+                                    throw new Exception( messagePrefix
                                         + "Autosize & Stretch width columns must have a Minimum Width <" + nMinimumWidth
                                         + "> not greater than Maximum Width <" + MaximumWidth + ">" );
                                 }
@@ -543,7 +543,7 @@ namespace XPTable.Models
                                 // errors are suppressed.
                                 if( Properties.Settings.Default.ShowDesignerErrors )
                                 {
-                                    throw new Exception( propertyName
+                                    throw new Exception( messagePrefix
                                         + "Percentage Width <" + Percent.ToString() + "> must be between 1 and 100 inclusive" );
                                 }
                                 else // silently reset it
@@ -554,7 +554,7 @@ namespace XPTable.Models
                         }
                         break;
                     default:
-                        throw new Exception( propertyName
+                        throw new Exception( messagePrefix
                             + "Invalid Width Mode - <" + Mode.ToString() + ">" );
                 }
             }
@@ -562,7 +562,7 @@ namespace XPTable.Models
             {
                 // Only messages carrying this method's prefix are shown. Any other exception is
                 // rethrown. Using throw _e resets the stack trace.
-                if( _e.Message.StartsWith( propertyName ) )
+                if( _e.Message.StartsWith( messagePrefix ) )
                 {
                     MessageBox.Show( _e.Message );
                 }
